@@ -140,7 +140,7 @@ namespace SimUI
             {
                 string strValue = string.Format("该训练方案参数配置有误，请重新输入。");
 
-                LoggingService.LogToShow(strValue, InformationType.Warning, InformationDisplayMode.DialogShow);
+                LoggingService.LogToShow(strValue, InformationType.Warning, InformationDisplayMode.MessageBox);
                 return false;
             }
             return true;

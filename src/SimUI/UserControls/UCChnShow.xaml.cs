@@ -26,7 +26,7 @@ namespace SimUI
         string validateFolder = AppDomain.CurrentDomain.BaseDirectory + "\\..\\ConfigFiles\\DataValidateFiles\\";
         ParamTimingGroup param = new ParamTimingGroup();
 
-        private EnumChannelID _chnId = EnumChannelID.NULL;
+        private EnumChannelID _chnId = EnumChannelID.None;
         private Guid radarId = Guid.Empty;
         private bool isCycleShow = false;
 
@@ -195,16 +195,16 @@ namespace SimUI
                 pItem.DesNameWaveConfigType = ParamTimingDataItem.NameWaveConfigType[Convert.ToInt32(pItem.WaveConfigType)];
                 switch (pItem.WaveConfigType)
                 {
-                    case EnumWaveConfigType.RADAR:
+                    case EnumWaveConfigType.雷达数据库:
                         pItem.DesNameRadar = ((ParamWaveGroup)pItem._pCurSelectedWaveData).DesName;
                         break;
-                    case EnumWaveConfigType.TongXin:
+                    case EnumWaveConfigType.通信数据库:
                         pItem.DesNameRadar = ((ParamTongXinWave)pItem._pCurSelectedWaveData).DesName;
                         break;
-                    case EnumWaveConfigType.DaoHang:
+                    case EnumWaveConfigType.导航数据库:
                         pItem.DesNameRadar = ((ParamDaoHangWave)pItem._pCurSelectedWaveData).DesName;
                         break;
-                    case EnumWaveConfigType.PulseFlow:
+                    case EnumWaveConfigType.脉冲流数据库:
                         pItem.DesNameRadar = ((ParamPulseFlowWave)pItem._pCurSelectedWaveData).DesName;
                         break;
 
@@ -222,7 +222,7 @@ namespace SimUI
         {
             switch (waveConfigType)
             {
-                case EnumWaveConfigType.RADAR:
+                case EnumWaveConfigType.雷达数据库:
                     //界面显示控制
                     if (ucRadarWaveShow.Visibility == Visibility.Collapsed)
                     {
@@ -416,7 +416,7 @@ namespace SimUI
                     ucRadarWaveShow.PRadiationShows = radarWaveShowList;
                     #endregion
                     break;
-                case EnumWaveConfigType.TongXin:
+                case EnumWaveConfigType.通信数据库:
                     //界面显示控制
                     if (ucOtherWaveShow.Visibility == Visibility.Collapsed)
                     {
@@ -450,7 +450,7 @@ namespace SimUI
                     ucOtherWaveShow.PRadiationShows = otherWaveShowList;
                     #endregion
                     break;
-                case EnumWaveConfigType.DaoHang:
+                case EnumWaveConfigType.导航数据库:
                     //界面显示控制
                     if (ucOtherWaveShow.Visibility == Visibility.Collapsed)
                     {
@@ -488,7 +488,7 @@ namespace SimUI
                     ucOtherWaveShow.PRadiationShows = otherWaveShowList2;
                     #endregion
                     break;
-                case EnumWaveConfigType.PulseFlow:
+                case EnumWaveConfigType.脉冲流数据库:
                     //界面显示控制
                     if (ucOtherWaveShow.Visibility == Visibility.Collapsed)
                     {
@@ -537,7 +537,7 @@ namespace SimUI
         {
             int curIndex = 0;
             EnumStageStatus eStageStatus = EnumStageStatus.Stopping;
-            if (_chnId == EnumChannelID.Ch1)
+            if (_chnId == EnumChannelID.Channle1)
             {
                 curIndex = pUpdatedData.PCh1Rt.CurIndex;
                 eStageStatus = pUpdatedData.PCh1Rt.EStageStatus;

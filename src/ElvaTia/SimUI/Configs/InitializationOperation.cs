@@ -33,8 +33,8 @@ namespace SimUI
             ParamGlobal.SystemPowerMax = Convert.ToSingle(ConfigureFileOperator.GetValueByKey("PowerMax"));
 
             //Ip，Port
-            ParamGlobal.IpAddress = "192.168.1.133";
-            ParamGlobal.IpPort = "1234";
+            ParamGlobal.IpAddress = ConfigureFileOperator.GetValueByKey("IpAddress");
+            ParamGlobal.IpPort = ConfigureFileOperator.GetValueByKey("IpPort");
 
         }
         #endregion

@@ -287,28 +287,28 @@ namespace SimUI
                 {
                     switch (item.WaveConfigType)
                     {
-                        case EnumWaveConfigType.EnumDaohang:
+                        case EnumWaveConfigType.导航数据库:
                             item.PWaveList.Clear();
                             foreach (var cell in paramHGroup)
                             {
                                 item.PWaveList.Add(cell);
                             }
                             break;
-                        case EnumWaveConfigType.EnumRadar:
+                        case EnumWaveConfigType.雷达数据库:
                             item.PWaveList.Clear();
                             foreach (var cell in paramRGroup)
                             {
                                 item.PWaveList.Add(cell);
                             }
                             break;
-                        case EnumWaveConfigType.EnumCommunication:
+                        case EnumWaveConfigType.通信数据库:
                             item.PWaveList.Clear();
                             foreach (var cell in paramTGroup)
                             {
                                 item.PWaveList.Add(cell);
                             }
                             break;
-                        case EnumWaveConfigType.EnumPulseFlow:
+                        case EnumWaveConfigType.脉冲流数据库:
                             item.PWaveList.Clear();
                             foreach (var cell in paramPGroup)
                             {
@@ -520,7 +520,7 @@ namespace SimUI
 
                 var pArgsTimingGroup = new ParamTimingGroup { DesName = groupName };
                 //增加一条数据
-                pArgsTimingGroup.PTimingDataList.Add(new ParamTimingDataItem { TimingGroupId = pArgsTimingGroup.ID, WaveId = radarId, WaveConfigType = EnumWaveConfigType.EnumRadar });
+                pArgsTimingGroup.PTimingDataList.Add(new ParamTimingDataItem { TimingGroupId = pArgsTimingGroup.ID, WaveId = radarId, WaveConfigType = EnumWaveConfigType.雷达数据库 });
                 DBTimingLibOperation.Dbo.AddTimingGroupInfo(pArgsTimingGroup);
                 if (i == 0)
                 {

@@ -62,7 +62,7 @@ namespace SimUI
         {
             if (pCurTiming != null)
             {
-                grpRangeInfo.Visibility = eNetMode == EnumNetMode.DZDCMode && pCurTiming.ESearchMode == SimDb_Timing.EnumSearchMode.DIRECTIONAL_SEARCH ? Visibility.Visible : Visibility.Collapsed;
+                grpRangeInfo.Visibility = eNetMode == EnumNetMode.自主模式 && pCurTiming.ESearchMode == SimDb_Timing.EnumSearchMode.OneWay ? Visibility.Visible : Visibility.Collapsed;
             }
         }
         public void ControlUIState()
@@ -164,16 +164,16 @@ namespace SimUI
             {
                 switch (timingData.WaveConfigType)
                 {
-                    case EnumWaveConfigType.DAOHANG_WAVE:
+                    case EnumWaveConfigType.导航数据库:
                         timingData._pCurSelectedWaveData = DBDaoHangLibOperation.Dbo.GetWaveGroupDetailedInfoByWavegroupId(timingData.WaveId);
                         break;
-                    case EnumWaveConfigType.NORMAL_WAVE:
+                    case EnumWaveConfigType.雷达数据库:
                         timingData._pCurSelectedWaveData = DBWaveLibOperation.Dbo.GetWaveGroupsInfoByWavegroupId(timingData.WaveId);
                         break;
-                    case EnumWaveConfigType.RADAR_WAVE:
+                    case EnumWaveConfigType.通信数据库:
                         timingData._pCurSelectedWaveData = DBTongXinLibOperation.Dbo.GetWaveGroupDetailedInfoByWavegroupId(timingData.WaveId);
                         break;
-                    case EnumWaveConfigType.PULSE_PROCESS_WAVE:
+                    case EnumWaveConfigType.脉冲流数据库:
                         timingData._pCurSelectedWaveData = DBPulseFlowLibOperation.Dbo.GetWaveGroupDetailedInfoByWavegroupId(timingData.WaveId);
                         break;
                 }

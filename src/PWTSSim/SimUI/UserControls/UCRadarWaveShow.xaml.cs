@@ -57,7 +57,7 @@ namespace SimUI
             else
                 Act();
         }
-        private float GetFreqToShow(ParamRadiationShow radiation,float centerFreq)
+        private float GetFreqToShow(ParamRadarWaveShow radiation,float centerFreq)
         {
             float freq=0;
             return freq;

@@ -89,7 +89,7 @@ namespace SimUI
                 DeletTmpInDeug();
                 if (!Valideted())
                 {
-                    LoggingService.LogToShow("请确认当前设置参数的正确性。", InformationType.Warn);
+                    LoggingService.LogToShow("请确认当前设置参数的正确性。", InformationType.Warning);
                 }
                 else
                 {
@@ -126,7 +126,7 @@ namespace SimUI
             {
                 if (!Valideted())
                 {
-                    LoggingService.LogToShow("请确认当前设置参数的正确性。", InformationType.Warn);
+                    LoggingService.LogToShow("请确认当前设置参数的正确性。", InformationType.Warning);
                     return;
                 }
 

@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Microsoft.Data.Sqlite;
+
+namespace SqlDB_Wave
+{
+    /// <summary>
+    /// 波形库数据库（SQLite）：文件不存在时按随程序发布的 WaveDb.sql 建库
+    /// </summary>
+    public static class SqliteHelper
+    {
+        public const string DbFileName = "WaveDb.db";
+
+        /// <summary>
+        /// 数据库所在目录，启动时由 ParamGlobal.WaveDbDirectory 设置
+        /// </summary>
+        public static string DbDirectory { get; set; } = AppDomain.CurrentDomain.BaseDirectory;
+
+        public static SqliteConnection OpenConnection()
+        {
+            string path = Path.Combine(DbDirectory, DbFileName);
+            bool isNew = !File.Exists(path);
+            SqliteConnection conn = new SqliteConnection("Data Source=" + path);
+            conn.Open();
+            if (isNew)
+            {
+                using (Stream stream = typeof(SqliteHelper).Assembly.GetManifestResourceStream(DbFileName.Replace(".db", ".sql")))
+                using (StreamReader reader = new StreamReader(stream))
+                {
+                    Execute(conn, reader.ReadToEnd());
+                }
+            }
+            return conn;
+        }
+
+        public static List<T> Query<T>(string sql, Func<SqliteDataReader, T> map, params object[] args)
+        {
+            List<T> result = new List<T>();
+            using (SqliteConnection conn = OpenConnection())
+            using (SqliteCommand cmd = CreateCommand(conn, sql, args))
+            using (SqliteDataReader reader = cmd.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    result.Add(map(reader));
+                }
+            }
+            return result;
+        }
+
+        public static int Execute(SqliteConnection conn, string sql, params object[] args)
+        {
+            using (SqliteCommand cmd = CreateCommand(conn, sql, args))
+            {
+                return cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// 读取前两列（ID、DesName）为波形基础信息
+        /// </summary>
+        public static T ReadBase<T>(SqliteDataReader reader) where T : ParamBaseWaveData, new()
+        {
+            return new T { ID = Guid.Parse(reader.GetString(0)), DesName = reader.GetString(1) };
+        }
+
+        public static string GetText(SqliteDataReader reader, int ordinal)
+        {
+            return reader.IsDBNull(ordinal) ? null : reader.GetString(ordinal);
+        }
+
+        private static SqliteCommand CreateCommand(SqliteConnection conn, string sql, object[] args)
+        {
+            SqliteCommand cmd = conn.CreateCommand();
+            cmd.CommandText = sql;
+            for (int i = 0; i < args.Length; i++)
+            {
+                object value = args[i] is Guid ? args[i].ToString() : args[i];
+                cmd.Parameters.AddWithValue("@p" + i, value ?? DBNull.Value);
+            }
+            return cmd;
+        }
+    }
+}
