@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Microsoft.Data.Sqlite;
 
 namespace SqlDB_Wave
@@ -63,6 +64,19 @@ namespace SqlDB_Wave
         public static T ReadBase<T>(SqliteDataReader reader) where T : ParamBaseWaveData, new()
         {
             return new T { ID = Guid.Parse(reader.GetString(0)), DesName = reader.GetString(1) };
+        }
+
+        /// <summary>
+        /// 通信、导航波形：信号类型及该类型的频率、衰减
+        /// </summary>
+        internal static T QuerySignalWave<T>(string table, Guid id, Action<T, int, ParamFreqAtten> setSignal) where T : ParamBaseWaveData, new()
+        {
+            return Query("SELECT ID, DesName, SignalType, Freq, Atten FROM " + table + " WHERE ID = @p0", reader =>
+            {
+                T wave = ReadBase<T>(reader);
+                setSignal(wave, reader.GetInt32(2), new ParamFreqAtten { Freq = reader.GetFloat(3), Atten = reader.GetFloat(4) });
+                return wave;
+            }, id).FirstOrDefault();
         }
 
         public static string GetText(SqliteDataReader reader, int ordinal)

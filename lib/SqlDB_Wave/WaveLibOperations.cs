@@ -77,15 +77,12 @@ namespace SqlDB_Wave
 
         public ParamTongXinWave GetWaveGroupDetailedInfoByWavegroupId(Guid id)
         {
-            return SqliteHelper.Query("SELECT ID, DesName, SignalType, Freq, Atten FROM TongXinWave WHERE ID = @p0", reader =>
+            return SqliteHelper.QuerySignalWave<ParamTongXinWave>("TongXinWave", id, (wave, signalType, freqAtten) =>
             {
-                ParamTongXinWave wave = SqliteHelper.ReadBase<ParamTongXinWave>(reader);
-                wave.ESignalType = (EnumTxSignalType)reader.GetInt32(2);
-                ParamFreqAtten freqAtten = new ParamFreqAtten { Freq = reader.GetFloat(3), Atten = reader.GetFloat(4) };
+                wave.ESignalType = (EnumTxSignalType)signalType;
                 if (wave.ESignalType == EnumTxSignalType.AMD) wave.PAM = freqAtten;
                 else wave.PDM = freqAtten;
-                return wave;
-            }, id).FirstOrDefault();
+            });
         }
     }
 
@@ -103,15 +100,12 @@ namespace SqlDB_Wave
 
         public ParamDaoHangWave GetWaveGroupDetailedInfoByWavegroupId(Guid id)
         {
-            return SqliteHelper.Query("SELECT ID, DesName, SignalType, Freq, Atten FROM DaoHangWave WHERE ID = @p0", reader =>
+            return SqliteHelper.QuerySignalWave<ParamDaoHangWave>("DaoHangWave", id, (wave, signalType, freqAtten) =>
             {
-                ParamDaoHangWave wave = SqliteHelper.ReadBase<ParamDaoHangWave>(reader);
-                wave.ESignalType = (EDaoHangType)reader.GetInt32(2);
-                ParamFreqAtten freqAtten = new ParamFreqAtten { Freq = reader.GetFloat(3), Atten = reader.GetFloat(4) };
+                wave.ESignalType = (EDaoHangType)signalType;
                 if (wave.ESignalType == EDaoHangType.Tacan) wave.PTaCan = freqAtten;
                 else wave.PLink16 = freqAtten;
-                return wave;
-            }, id).FirstOrDefault();
+            });
         }
     }
 

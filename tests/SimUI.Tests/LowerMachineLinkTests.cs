@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using LowerMachine;
 using SimDb_Timing;
 using SimEntity;
@@ -99,17 +102,41 @@ namespace SimUI.Tests
         }
 
         [Fact]
-        public void OperationWithoutTheLowerMachineFailsAndSaysWhy()
+        public void OperationsFailWithAReasonWhenTheLowerMachineIsAbsentSilentOrGone()
         {
+            //不在线
             InitializationOperation.InitialConnectLowerMachine();
             Assert.False(ParamGlobal.IsConnectedLowerMachine);
-
             QueuePerform.Instance.PerformOperation(EnumOperationType.SimSelfCheck, new ParamUIData { modeID = EnumModeType.simMode });
-            var result = NextResult();
-
-            Assert.Equal((EnumOperationType.SimSelfCheck, false), (result.EOperationType, result.IsSuccess));
+            var absent = NextResult();
+            Assert.Equal((EnumOperationType.SimSelfCheck, false), (absent.EOperationType, absent.IsSuccess));
             Assert.Contains(logs, msg => msg.Contains("连接下位机") && msg.Contains("失败"));
             Assert.Contains(logs, msg => msg.Contains("[自检]") && msg.Contains("未连接下位机"));
+
+            //在线但不应答
+            TcpListener silent = new TcpListener(IPAddress.Loopback, Convert.ToInt32(ParamGlobal.IpPort));
+            silent.Start();
+            try
+            {
+                InitializationOperation.InitialConnectLowerMachine();
+                Assert.True(ParamGlobal.IsConnectedLowerMachine);
+                using (TcpClient peer = silent.AcceptTcpClient())
+                {
+                    QueuePerform.Instance.PerformOperation(EnumOperationType.SimReset, new ParamUIData { modeID = EnumModeType.simMode });
+                    var result = NextResult();
+                    Assert.Equal((EnumOperationType.SimReset, false), (result.EOperationType, result.IsSuccess));
+                    Assert.Contains(logs, msg => msg.Contains("[复位]") && msg.Contains("应答超时"));
+                }
+
+                //连接断开
+                for (int i = 0; i < 50 && ParamGlobal.IsConnectedLowerMachine; i++) Thread.Sleep(100);
+                Assert.False(ParamGlobal.IsConnectedLowerMachine);
+                Assert.Contains(logs, msg => msg.Contains("连接已断开"));
+            }
+            finally
+            {
+                silent.Stop();
+            }
         }
     }
 }
