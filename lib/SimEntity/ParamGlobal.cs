@@ -26,7 +26,7 @@ namespace SimEntity
         #endregion
 
         #region 运行状态
-        public static EnumNetMode ENetMode = EnumNetMode.自主模式;
+        public static EnumNetMode ENetMode;
 
         /// <summary>
         /// 运行中更新：停止成功后重新开始
