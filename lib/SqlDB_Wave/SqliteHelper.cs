@@ -12,6 +12,7 @@ namespace SqlDB_Wave
     public static class SqliteHelper
     {
         public const string DbFileName = "WaveDb.db";
+        private const string SchemaResource = "WaveDb.sql";
 
         /// <summary>
         /// 数据库所在目录，启动时由 ParamGlobal.WaveDbDirectory 设置
@@ -26,7 +27,7 @@ namespace SqlDB_Wave
             conn.Open();
             if (isNew)
             {
-                using (Stream stream = typeof(SqliteHelper).Assembly.GetManifestResourceStream(DbFileName.Replace(".db", ".sql")))
+                using (Stream stream = typeof(SqliteHelper).Assembly.GetManifestResourceStream(SchemaResource))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     Execute(conn, reader.ReadToEnd());
