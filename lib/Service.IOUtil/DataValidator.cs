@@ -43,7 +43,9 @@ namespace Service.IOUtil
             elements.Clear();
             foreach (string file in files.Where(File.Exists))
             {
-                foreach (XElement node in XDocument.Load(file).Root.Elements("Element"))
+                //按文件路径读取（与 File.Exists 一致），不按 URI 解析
+                using (FileStream stream = File.OpenRead(file))
+                foreach (XElement node in XDocument.Load(stream).Root.Elements("Element"))
                 {
                     elements.Add(new DataValidateElement
                     {

@@ -46,6 +46,7 @@ namespace SimDb_Timing
                 RangeStop = SqliteHelper.GetText(reader, 6),
                 AttenMax = SqliteHelper.GetText(reader, 7)
             }, id));
+            group.ValidCount = group.PTimingDataList.Count;
             return group;
         }
 

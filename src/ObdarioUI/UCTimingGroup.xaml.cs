@@ -159,7 +159,7 @@ namespace SimUI
 
         private void SetWaveCountOption()
         {
-            int oldCount = Convert.ToInt32(CmbWaveCount.SelectionBoxItem);
+            int oldCount = ParamUpdateProperties.PTimingDataList.Count;
             int newCount = Convert.ToInt32(CmbWaveCount.SelectedValue);
             if (oldCount < newCount)
             {

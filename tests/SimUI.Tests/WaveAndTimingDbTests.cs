@@ -25,6 +25,7 @@ namespace SimUI.Tests
             ParamTimingGroup read = DBTimingLibOperation.Dbo.GetTimingGroupAllInfosById(plan.ID);
             Assert.Equal("训练方案1", read.DesName);
             Assert.Equal(radar.ID, Assert.Single(read.PTimingDataList).WaveId);
+            Assert.Equal(1, read.ValidCount);
             Assert.Contains(DBTimingLibOperation.Dbo.GetAllTimingGroupsInfo(), g => g.ID == plan.ID && g.DesName == "训练方案1");
 
             //编辑：名称、创建人、时间、搜索模式，新阶段插在最前
@@ -47,6 +48,7 @@ namespace SimUI.Tests
             Assert.Equal(new[] { "0", "100" }, updated.PTimingDataList.Select(s => s.RangeStart));
             Assert.Equal(new[] { "5", null }, updated.PTimingDataList.Select(s => s.AttenMax));
             Assert.Equal(tongXin.ID, updated.PTimingDataList[0].WaveId);
+            Assert.Equal(2, updated.ValidCount);
 
             //删除：方案与阶段都不在了，按ID查询得到无阶段的方案
             DBTimingLibOperation.Dbo.DeleteTimingGroupInfo(plan.ID);

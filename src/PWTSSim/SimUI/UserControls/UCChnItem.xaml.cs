@@ -145,8 +145,8 @@ namespace SimUI
             WindowTimingWaveConfig window = new WindowTimingWaveConfig();
             window.ShowDialog();
             int idx = cmbTimgingGroupName.SelectedIndex;
-            if (idx >= PSimRadarItem.PTimingDatas.Count) idx = 0;
             PSimRadarItem.PTimingDatas = new ObservableCollection<ParamTimingGroup>(DBTimingLibOperation.Dbo.GetAllTimingGroupsInfo());
+            if (idx >= PSimRadarItem.PTimingDatas.Count) idx = 0;
             cmbTimgingGroupName.SelectedIndex = idx;
             UIEvents.Instance.OnTimingDBUpdated();
         }
