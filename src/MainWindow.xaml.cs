@@ -48,9 +48,17 @@ namespace SimUI
                         if (!arg.IsSuccess) break;
                         if (ParamGlobal.isSimUpdate)
                         {
-                            //运行中更新：停止成功后按新参数重新开始
+                            //运行中更新：停止成功后按新参数重新开始；开始前出错时与“开始”按钮相同，恢复初始状态
                             ucSimControl.SetSimBeginBtnsStatus();
-                            ucSimControl.SetBindingOption();
+                            try
+                            {
+                                ucSimControl.SetBindingOption();
+                            }
+                            catch (Exception ex)
+                            {
+                                ucSimControl.SetSimBtnsInitalStatus();
+                                LoggingService.LogToShow(ex.Message, InformationType.Error, InformationDisplayMode.MessageBox);
+                            }
                         }
                         else
                         {

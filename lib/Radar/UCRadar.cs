@@ -52,7 +52,7 @@ namespace Radar
 
         public void UpdateGraph(List<RadarTarget> radarTargets, float scanAz)
         {
-            targets = radarTargets;
+            targets = new List<RadarTarget>(radarTargets);
             this.scanAz = scanAz;
             for (int i = 0; i < targets.Count; i++)
             {

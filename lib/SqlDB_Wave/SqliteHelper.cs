@@ -7,7 +7,7 @@ using Microsoft.Data.Sqlite;
 namespace SqlDB_Wave
 {
     /// <summary>
-    /// 波形库数据库（SQLite）：文件不存在时按随程序发布的 WaveDb.sql 建库
+    /// 波形库数据库（SQLite）：库中没有表时（新文件，或上次建库失败留下的文件）按随程序发布的 WaveDb.sql 建库
     /// </summary>
     public static class SqliteHelper
     {
@@ -22,15 +22,22 @@ namespace SqlDB_Wave
         public static SqliteConnection OpenConnection()
         {
             string path = Path.Combine(DbDirectory, DbFileName);
-            bool isNew = !File.Exists(path);
             SqliteConnection conn = new SqliteConnection("Data Source=" + path);
             conn.Open();
+            bool isNew;
+            using (SqliteCommand cmd = CreateCommand(conn, "SELECT COUNT(*) FROM sqlite_master", new object[0]))
+            {
+                isNew = Convert.ToInt64(cmd.ExecuteScalar()) == 0;
+            }
             if (isNew)
             {
+                //建库在一个事务中：失败时不留下半个库
                 using (Stream stream = typeof(SqliteHelper).Assembly.GetManifestResourceStream(SchemaResource))
                 using (StreamReader reader = new StreamReader(stream))
+                using (SqliteTransaction transaction = conn.BeginTransaction())
                 {
                     Execute(conn, reader.ReadToEnd());
+                    transaction.Commit();
                 }
             }
             return conn;

@@ -107,7 +107,7 @@ namespace SimUI
         //基础信息
         public ParamTimingGroup GetDataFromUI()
         {
-            return param;
+            return ParamUpdateProperties;
         }
         public void SetDataToUI(ParamTimingGroup paramSet)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using SimDb_Timing;
 using SqlDB_Wave;
@@ -92,6 +93,19 @@ namespace SimUI.Tests
             ParamPulseFlowWave pulseFlow = Assert.Single(DBPulseFlowLibOperation.Dbo.GetAllWaveGroupsSimpleInfo());
             Assert.Equal("多雷达交错脉冲流", DBPulseFlowLibOperation.Dbo.GetWaveGroupDetailedInfoByWavegroupId(pulseFlow.ID).DesName);
             Assert.Null(DBWaveLibOperation.Dbo.GetWaveGroupsInfoByWavegroupId(Guid.NewGuid()));
+
+            //上次建库失败留下的空文件：再次打开时建库
+            string shippedDirectory = SqliteHelper.DbDirectory;
+            SqliteHelper.DbDirectory = Directory.CreateTempSubdirectory("SimUI").FullName;
+            try
+            {
+                File.WriteAllBytes(Path.Combine(SqliteHelper.DbDirectory, SqliteHelper.DbFileName), new byte[0]);
+                Assert.Equal(3, DBWaveLibOperation.Dbo.GetAllWaveGroupsInfo().Count);
+            }
+            finally
+            {
+                SqliteHelper.DbDirectory = shippedDirectory;
+            }
         }
     }
 }

@@ -149,7 +149,7 @@ namespace SimUI
         /// <returns></returns>
         public ParamTimingGroup GetDataFromUI()
         {
-            return param;
+            return ParamUpdateProperties;
         }
 
         /// <summary>
@@ -196,16 +196,16 @@ namespace SimUI
                 switch (pItem.WaveConfigType)
                 {
                     case EnumWaveConfigType.雷达数据库:
-                        pItem.DesNameRadar = ((ParamWaveGroup)pItem._pCurSelectedWaveData).DesName;
+                        pItem.DesNameRadar = ((ParamWaveGroup)pItem._pCurSelectedWaveData)?.DesName;
                         break;
                     case EnumWaveConfigType.通信数据库:
-                        pItem.DesNameRadar = ((ParamTongXinWave)pItem._pCurSelectedWaveData).DesName;
+                        pItem.DesNameRadar = ((ParamTongXinWave)pItem._pCurSelectedWaveData)?.DesName;
                         break;
                     case EnumWaveConfigType.导航数据库:
-                        pItem.DesNameRadar = ((ParamDaoHangWave)pItem._pCurSelectedWaveData).DesName;
+                        pItem.DesNameRadar = ((ParamDaoHangWave)pItem._pCurSelectedWaveData)?.DesName;
                         break;
                     case EnumWaveConfigType.脉冲流数据库:
-                        pItem.DesNameRadar = ((ParamPulseFlowWave)pItem._pCurSelectedWaveData).DesName;
+                        pItem.DesNameRadar = ((ParamPulseFlowWave)pItem._pCurSelectedWaveData)?.DesName;
                         break;
 
                 }
@@ -220,6 +220,7 @@ namespace SimUI
 
         private void SetWaveDataShow(ParamBaseWaveData pCurWaveData,  EnumWaveConfigType waveConfigType)
         {
+            if (pCurWaveData == null) return;
             switch (waveConfigType)
             {
                 case EnumWaveConfigType.雷达数据库:
@@ -409,7 +410,7 @@ namespace SimUI
                         radarWaveShow.PulseType = ParamPulseInfo.PulseTypeDes[Convert.ToInt32(item.PPulseInfo.EPulseType)];
                         radarWaveShow.PulseWidth = Convert.ToString(item.PPulseInfo.PulseWidth);
                         radarWaveShow.RadiationIndex = Convert.ToString(i + 1);
-                        radarWaveShow.RepeatFreqType = ParamRepeatFreqInfo.RepeatFreqTypeDes[Convert.ToInt32(item.PRepeatInfo.ERepeatFreqType)];
+                        radarWaveShow.RepeatFreqType = ParamRepeatFreqInfo.RepeatFreqTypeDes[Convert.ToInt32(eRepeatRepeatFreqType)];
                         radarWaveShowList.RadiationCollection.Add(radarWaveShow);
                     }
 
@@ -599,9 +600,9 @@ namespace SimUI
                     {
                         SetWaveDataShow(ParamUpdateProperties.PTimingDataList[curIndex]._pCurSelectedWaveData,
                             ParamUpdateProperties.PTimingDataList[curIndex].WaveConfigType);
-                    }
 
-                    LastIndexShowWaveData = CurIndexShowWaveData;
+                        LastIndexShowWaveData = CurIndexShowWaveData;
+                    }
                 }
 
             }

@@ -87,6 +87,7 @@ namespace SimUI
         /// <param name="paramSet"></param>
         public void SetDataToUI(ParamOtherWaveShowList paramSet)
         {
+            param = paramSet;
             Action updatedUI = () =>
             {
                 this.DataContext = param;

@@ -358,6 +358,7 @@ namespace SimUI
             if (ParamUpdateFilesProperties.Count != 0 && selectedItem == null)
             {
                 LoggingService.LogToShow(string.Format("请选中训练方案"), InformationType.Info, InformationDisplayMode.OnlyTip);
+                return;
             }
 
             if (selectedItem != null && !(selectedItem is ParamTimingGroup))
@@ -491,7 +492,7 @@ namespace SimUI
                     }
                     return false;
                 }
-                else return false;
+                else return true;
             }
             return false;
         }

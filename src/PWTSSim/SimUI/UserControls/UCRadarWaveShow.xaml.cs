@@ -46,6 +46,7 @@ namespace SimUI
 
         public void SetDataToUI(ParamRadarWaveShowList paramSet)
         {
+            param = paramSet;
             Action Act = () => {
                 
                 this.DataContext = param;

@@ -141,7 +141,7 @@ namespace SimUI
             }
             catch (Exception ex)
             {
-                SetSimBeginBtnsStatus();
+                SetSimBtnsInitalStatus();
                 LoggingService.LogToShow(ex.Message, InformationType.Error, InformationDisplayMode.MessageBox);
             }
         }
