@@ -98,10 +98,10 @@ namespace SimUI
         {
             if (File.Exists(filePath))
             {
-                object obj = null; obj = SerializeHelper.Load(param.GetType(), filePath);
+                object obj = SerializeHelper.Load(param.GetType(), filePath);
                 if (obj != null)
                 {
-                    param = Convert.ChangeType(obj, typeof(ParamSimRadarItem)) as ParamSimRadarItem;
+                    param = obj as ParamSimRadarItem;
                     SetDataToUI(param);
                 }
                 else throw new Exception(filePath + "文件不存在，历史参数加载失败，目前加载的为默认参数");

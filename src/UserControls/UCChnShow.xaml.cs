@@ -47,12 +47,7 @@ namespace SimUI
 
         public static readonly DependencyProperty ParamUpdatePropertiesProperty = DependencyProperty.Register(
             "ParamUpdateProperties", typeof(ParamTimingGroup), typeof(UCChnShow),
-            new PropertyMetadata(new ParamTimingGroup(), new PropertyChangedCallback(
-                    (DependencyObject d, DependencyPropertyChangedEventArgs e) =>
-                    {
-                        var nValue = e.NewValue;
-                    }
-                      )));
+            new PropertyMetadata(new ParamTimingGroup()));
 
         public static readonly DependencyProperty SelectedProperiesProperty = DependencyProperty.Register(
                 "ParamSelectedProperty", typeof(ParamTimingDataItem), typeof(UCChnShow),
@@ -115,8 +110,7 @@ namespace SimUI
             {
                 if (childUI is TextBox)
                 {
-                    List<DataValidateElement> resultArray = new List<DataValidateElement>();
-                    resultArray = dataValidator.SearchElement(((TextBox)childUI).Name, 0);
+                    List<DataValidateElement> resultArray = dataValidator.SearchElement(((TextBox)childUI).Name, 0);
                     ParamValid pParamValid = new ParamValid();
                     if (resultArray.Count > 0)
                     {
@@ -182,8 +176,6 @@ namespace SimUI
         /// </summary>
         public bool Valideted()
         {
-            var isValideted = true;
-
             return true;
         }
         #endregion"训练设置相关"
@@ -522,7 +514,7 @@ namespace SimUI
         /// </summary>
         public void SetDefaultShowStatus()
         {
-            for(int i = ParamUpdateProperties.PTimingDataList.Count, k =0; k<i; k++)
+            for (int k = 0; k < ParamUpdateProperties.PTimingDataList.Count; k++)
             {
                 ParamUpdateProperties.PTimingDataList[k].IsRunning = false;
                 ParamUpdateProperties.PTimingDataList[k].IsCompleted = false;

@@ -41,7 +41,7 @@ namespace SimUI
 
         public ParamRadarWaveShowList GetDataFromUI()
         {
-            return param; ;
+            return param;
         }
 
         public void SetDataToUI(ParamRadarWaveShowList paramSet)
@@ -60,8 +60,7 @@ namespace SimUI
         }
         private float GetFreqToShow(ParamRadarWaveShow radiation,float centerFreq)
         {
-            float freq=0;
-            return freq;
+            return 0;
         }
 
 

@@ -343,9 +343,7 @@ namespace SimUI
         /// <returns></returns>
         public bool Valideted()
         {
-            bool validated = true;
-
-            return validated;
+            return true;
         }
 
         public void SetSimBtnsInitalStatus()

@@ -150,12 +150,11 @@ namespace SimUI
         {
             if (System.IO.File.Exists(filePath))
             {
-                object obj = null;
-                obj = SerializeHelper.Load(param.GetType(), filePath);
+                object obj = SerializeHelper.Load(param.GetType(), filePath);
 
                 if (obj != null)
                 {
-                    param = Convert.ChangeType(obj, typeof(SimEntity.ParamSimRadar)) as SimEntity.ParamSimRadar;
+                    param = obj as SimEntity.ParamSimRadar;
                     SetDataToUI(param);
                 }
                 else
@@ -184,9 +183,7 @@ namespace SimUI
         /// <returns></returns>
         public bool Valideted()
         {
-            bool validated = true;
-             
-            return validated;
+            return true;
         }
 
         public void StartOK()
@@ -244,7 +241,7 @@ namespace SimUI
                     List<RadarTarget> radarTargets = new List<RadarTarget>(); 
                     for (int i = 0; i < pUpdatedData.ScanTarCount; i++)
                     {
-                        radarTargets.Add(new RadarTarget { Distance = (double)(pUpdatedData.PScanTarUpdate[i].Range), Degree = pUpdatedData.PScanTarUpdate[i].Az });
+                        radarTargets.Add(new RadarTarget { Distance = pUpdatedData.PScanTarUpdate[i].Range, Degree = pUpdatedData.PScanTarUpdate[i].Az });
                     }
 
                     ucRadarScan.UpdateGraph(radarTargets, pUpdatedData.ScanRadarAz);

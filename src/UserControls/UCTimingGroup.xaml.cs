@@ -36,10 +36,7 @@ namespace SimUI
             "ParamUpdateProperties",
             typeof(ParamTimingGroup),
             typeof(UCTimingGroup),
-            new PropertyMetadata(new ParamTimingGroup(), (d, e) =>
-            {
-                var tempValue = e.NewValue;
-            }));
+            new PropertyMetadata(new ParamTimingGroup()));
 
         public ParamTimingDataItem ParamSelectedProperty
         {
@@ -86,8 +83,7 @@ namespace SimUI
             {
                 if (item is TextBox)
                 {
-                    List<DataValidateElement> dataValidate = new List<DataValidateElement>();
-                    dataValidate = dataValidator.SearchElement(((TextBox)item).Name, 0);
+                    List<DataValidateElement> dataValidate = dataValidator.SearchElement(((TextBox)item).Name, 0);
 
                     ParamValid paramValid = new ParamValid();
                     if (dataValidate.Count > 0)
@@ -132,15 +128,11 @@ namespace SimUI
 
         public bool Valideted()
         {
-            bool bValid = true;
-
             //有效性检查
-            bValid = !ValidationControls.GetDataGridRowsHasError(dgConfigList);
+            bool bValid = !ValidationControls.GetDataGridRowsHasError(dgConfigList);
             if (!bValid)
             {
-                string strValue = string.Format("该训练方案参数配置有误，请重新输入。");
-
-                LoggingService.LogToShow(strValue, InformationType.Warning, InformationDisplayMode.MessageBox);
+                LoggingService.LogToShow("该训练方案参数配置有误，请重新输入。", InformationType.Warning, InformationDisplayMode.MessageBox);
                 return false;
             }
             return true;
@@ -166,7 +158,7 @@ namespace SimUI
                 for (int i = 0; i < newCount - oldCount; i++)
                 {
                     ParamTimingDataItem addItem = new ParamTimingDataItem();
-                    ((ParamBaseWaveData)addItem).ID = Guid.NewGuid();
+                    addItem.ID = Guid.NewGuid();
                     addItem.WaveConfigType = EnumWaveConfigType.雷达数据库;
                     addItem.PWaveList = new ObservableCollection<ParamBaseWaveData>(DBWaveLibOperation.Dbo.GetAllWaveGroupsInfo());//默认雷达数据库
                     if (addItem.PWaveList.Count > 0)
@@ -174,7 +166,7 @@ namespace SimUI
                         addItem.WaveId = addItem.PWaveList[0].ID;
                     }
 
-                    ParamUpdateProperties.PTimingDataList. Add(addItem);
+                    ParamUpdateProperties.PTimingDataList.Add(addItem);
                 }
             }
             else if (oldCount > newCount)
@@ -211,33 +203,29 @@ namespace SimUI
             switch (ParamSelectedProperty.WaveConfigType)
             {
                 case EnumWaveConfigType.雷达数据库:
-                    ObservableCollection<ParamWaveGroup> allRadarWaveList = new ObservableCollection<ParamWaveGroup>(DBWaveLibOperation.Dbo.GetAllWaveGroupsInfo());
                     ParamSelectedProperty.PWaveList.Clear();
-                    foreach (ParamWaveGroup item in allRadarWaveList)
+                    foreach (ParamWaveGroup item in DBWaveLibOperation.Dbo.GetAllWaveGroupsInfo())
                     {
                         ParamSelectedProperty.PWaveList.Add(item);
                     }
                     break;
                 case EnumWaveConfigType.通信数据库:
-                    ObservableCollection<ParamTongXinWave> allTongXinWaveList = new ObservableCollection<ParamTongXinWave>(DBTongXinLibOperation.Dbo.GetAllWaveGroupsSimpleInfo());
                     ParamSelectedProperty.PWaveList.Clear();
-                    foreach (ParamTongXinWave item in allTongXinWaveList)
+                    foreach (ParamTongXinWave item in DBTongXinLibOperation.Dbo.GetAllWaveGroupsSimpleInfo())
                     {
                         ParamSelectedProperty.PWaveList.Add(item);
                     }
                     break;
                 case EnumWaveConfigType.导航数据库:
-                    ObservableCollection<ParamDaoHangWave> allDaoHangWavelist = new ObservableCollection<ParamDaoHangWave>(DBDaoHangLibOperation.Dbo.GetAllWaveGroupsSimpleInfo());
                     ParamSelectedProperty.PWaveList.Clear();
-                    foreach (ParamDaoHangWave item in allDaoHangWavelist)
+                    foreach (ParamDaoHangWave item in DBDaoHangLibOperation.Dbo.GetAllWaveGroupsSimpleInfo())
                     {
                         ParamSelectedProperty.PWaveList.Add(item);
                     }
                     break;
                 case EnumWaveConfigType.脉冲流数据库:
-                    ObservableCollection<ParamPulseFlowWave> allPulseFlowWavelist = new ObservableCollection<ParamPulseFlowWave>(DBPulseFlowLibOperation.Dbo.GetAllWaveGroupsSimpleInfo());
                     ParamSelectedProperty.PWaveList.Clear();
-                    foreach (ParamPulseFlowWave item in allPulseFlowWavelist)
+                    foreach (ParamPulseFlowWave item in DBPulseFlowLibOperation.Dbo.GetAllWaveGroupsSimpleInfo())
                     {
                         ParamSelectedProperty.PWaveList.Add(item);
                     }
@@ -252,7 +240,7 @@ namespace SimUI
         {
             if (dgColStopRange == null) return;
 
-            bool isSearch = ParamUpdateProperties.ESearchMode == EnumSearchMode.OneWay ? true : false;      //是搜索 则显示范围
+            bool isSearch = ParamUpdateProperties.ESearchMode == EnumSearchMode.OneWay;      //是搜索 则显示范围
 
             dgColStopRange.Visibility = isSearch ? Visibility.Visible : Visibility.Collapsed;
             dgColStartRange.Visibility = isSearch ? Visibility.Visible : Visibility.Collapsed;

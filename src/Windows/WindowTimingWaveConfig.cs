@@ -136,7 +136,7 @@ namespace SimUI
             var pass = true;
             if (!IsOKTimingGroupName(ucTimingGroup.ParamUpdateProperties.DesName, selectedItem.ID))
             {
-                LoggingService.LogToShow(string.Format("已存在该训练方案名称，请重新输入。"), InformationType.Error,
+                LoggingService.LogToShow("已存在该训练方案名称，请重新输入。", InformationType.Error,
                     InformationDisplayMode.OnlyMsg);
                 return false;
             }
@@ -357,13 +357,13 @@ namespace SimUI
         {
             if (ParamUpdateFilesProperties.Count != 0 && selectedItem == null)
             {
-                LoggingService.LogToShow(string.Format("请选中训练方案"), InformationType.Info, InformationDisplayMode.OnlyTip);
+                LoggingService.LogToShow("请选中训练方案", InformationType.Info, InformationDisplayMode.OnlyTip);
                 return;
             }
 
             if (selectedItem != null && !(selectedItem is ParamTimingGroup))
             {
-                LoggingService.LogToShow(string.Format("请选中训练方案"), InformationType.Info,
+                LoggingService.LogToShow("请选中训练方案", InformationType.Info,
                     InformationDisplayMode.OnlyTip);
                 return;
             }
@@ -386,7 +386,7 @@ namespace SimUI
                     indentifier = pArgsTimingGroupSets.DesName;
 
                     //选中新建通用训练方案
-                    var ret = SelectItems(this.TvWaveLib, pArgsTimingGroupSets, pArgsTimingGroupSets);
+                    SelectItems(this.TvWaveLib, pArgsTimingGroupSets, pArgsTimingGroupSets);
                 }
                 LoggingService.LogToShow(string.Format("{0}：执行成功，{1}_已增加！", ADD, indentifier), InformationType.Success, InformationDisplayMode.Detail);
             }
@@ -433,7 +433,7 @@ namespace SimUI
                         if (Count > 0)
                         {
                             var lastGroupId = ParamUpdateFilesProperties[Count - 1].ID;
-                            var ret = SelectItems(TvWaveLib, GetTimingInfo(lastGroupId), GetTimingInfo(lastGroupId));
+                            SelectItems(TvWaveLib, GetTimingInfo(lastGroupId), GetTimingInfo(lastGroupId));
                         }
 
                         LoggingService.LogToShow(string.Format("{0}：执行成功，{1}_已删除！", DELETE, waveGroupName), InformationType.Success, InformationDisplayMode.Detail);
@@ -539,21 +539,20 @@ namespace SimUI
         {
             if (selectedItem is ParamTimingGroup)
             {
-                DBTimingLibOperation.Dbo.DeleteTimingGroupInfo((selectedItem as ParamTimingGroup).ID);
-                ParamUpdateFilesProperties.Remove(GetTimingInfo((selectedItem as ParamTimingGroup).ID));
+                DBTimingLibOperation.Dbo.DeleteTimingGroupInfo(selectedItem.ID);
+                ParamUpdateFilesProperties.Remove(GetTimingInfo(selectedItem.ID));
             }
         }
 
         private ParamTimingGroup GetTimingGroup(Guid timingGroupId)
         {
-            var group = DBTimingLibOperation.Dbo.GetTimingGroupAllInfosById(timingGroupId);
-            return group;
+            return DBTimingLibOperation.Dbo.GetTimingGroupAllInfosById(timingGroupId);
         }
 
         private ParamTimingGroup GetTimingInfo(Guid timingGroupId)
         {
             var headerGroup =
-                ParamUpdateFilesProperties.Where(d => (d as ParamTimingGroup).ID == timingGroupId)
+                ParamUpdateFilesProperties.Where(d => d.ID == timingGroupId)
                     .FirstOrDefault();
             return (ParamTimingGroup) headerGroup;
         }
@@ -561,7 +560,7 @@ namespace SimUI
         private bool IsExistedTimingGroupName(string timingGroupName)
         {
             var headerGroup =
-                ParamUpdateFilesProperties.Where(d => (d as ParamTimingGroup).DesName == timingGroupName)
+                ParamUpdateFilesProperties.Where(d => d.DesName == timingGroupName)
                     .FirstOrDefault();
             if (headerGroup == null)
             {
@@ -573,14 +572,14 @@ namespace SimUI
         private bool IsOKTimingGroupName(string timingGroupName, Guid id)
         {
             var headerGroup =
-                ParamUpdateFilesProperties.Where(d => (d as ParamTimingGroup).DesName == timingGroupName)
+                ParamUpdateFilesProperties.Where(d => d.DesName == timingGroupName)
                     .FirstOrDefault();
             if (headerGroup == null)
             {
                 return true;
             }
 
-            if ((headerGroup as ParamTimingGroup).ID == id)
+            if (headerGroup.ID == id)
             {
                 return true;
             }
