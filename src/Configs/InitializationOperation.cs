@@ -17,8 +17,8 @@ namespace SimUI
             ParamGlobal.FpgaDirectory = isUseDefaultFpgaDirectory ? AppDomain.CurrentDomain.BaseDirectory + "\\FpgaConfig\\FpgaBinFiles\\" : ConfigureFileOperator.GetValueByKey("SelfDefiningFpgaDirectory");
 
             //波控文件下载配置
-            bool isUseDefaultBetaKongDirectory = Convert.ToBoolean(ConfigureFileOperator.GetValueByKey("IsUseDefaultMicroWaveDirectory"));
-            ParamGlobal.MicroWaveDirectory = isUseDefaultBetaKongDirectory ? AppDomain.CurrentDomain.BaseDirectory + "\\MicroWave\\" : ConfigureFileOperator.GetValueByKey("SelfDefiningMicroWaveDirectory");
+            bool isUseDefaultMicroWaveDirectory = Convert.ToBoolean(ConfigureFileOperator.GetValueByKey("IsUseDefaultMicroWaveDirectory"));
+            ParamGlobal.MicroWaveDirectory = isUseDefaultMicroWaveDirectory ? AppDomain.CurrentDomain.BaseDirectory + "\\MicroWave\\" : ConfigureFileOperator.GetValueByKey("SelfDefiningMicroWaveDirectory");
 
             //波形源文件下载配置
             bool isUseDefaultWaveSourceDirectory = Convert.ToBoolean(ConfigureFileOperator.GetValueByKey("IsUseDefaultWaveDbDirectory"));

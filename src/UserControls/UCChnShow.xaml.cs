@@ -49,14 +49,14 @@ namespace SimUI
             "ParamUpdateProperties", typeof(ParamTimingGroup), typeof(UCChnShow),
             new PropertyMetadata(new ParamTimingGroup()));
 
-        public static readonly DependencyProperty SelectedProperiesProperty = DependencyProperty.Register(
+        public static readonly DependencyProperty ParamSelectedPropertyProperty = DependencyProperty.Register(
                 "ParamSelectedProperty", typeof(ParamTimingDataItem), typeof(UCChnShow),
                 new PropertyMetadata(new ParamTimingDataItem()));
 
         public ParamTimingDataItem ParamSelectedProperty
         {
-            set { SetValue(SelectedProperiesProperty, value); }
-            get { return (ParamTimingDataItem)GetValue(SelectedProperiesProperty); }
+            set { SetValue(ParamSelectedPropertyProperty, value); }
+            get { return (ParamTimingDataItem)GetValue(ParamSelectedPropertyProperty); }
         }
 
         public UCChnShow(EnumChannelID chnId)
@@ -312,15 +312,15 @@ namespace SimUI
                                         fMinValue = item.PCarrierInfo.PFreqList[0];
                                         fMaxValue = item.PCarrierInfo.PFreqList[0];
 
-                                        foreach (float iAFreq in item.PCarrierInfo.PFreqList)
+                                        foreach (float fFreq in item.PCarrierInfo.PFreqList)
                                         {
-                                            if (fMinValue > iAFreq)
+                                            if (fMinValue > fFreq)
                                             {
-                                                fMinValue = iAFreq;
+                                                fMinValue = fFreq;
                                             }
-                                            else if (fMaxValue < iAFreq)
+                                            else if (fMaxValue < fFreq)
                                             {
-                                                fMaxValue = iAFreq;
+                                                fMaxValue = fFreq;
                                             }
                                         }
 
@@ -335,13 +335,13 @@ namespace SimUI
 
                         #region "重频观测范围"
                         //修正脉内调频的时候，重频不可选择
-                        EnumRepeatFreqType eRepeatRepeatFreqType = item.PRepeatInfo.ERepeatFreqType;
+                        EnumRepeatFreqType eRepeatFreqType = item.PRepeatInfo.ERepeatFreqType;
                         if (item.PPulseInfo.EPulseType == EnumPulseType.Complex)
                         {
-                            eRepeatRepeatFreqType = EnumRepeatFreqType.Fix;
+                            eRepeatFreqType = EnumRepeatFreqType.Fix;
                         }
 
-                        switch (eRepeatRepeatFreqType)
+                        switch (eRepeatFreqType)
                         {
                             case EnumRepeatFreqType.Fix:
                             case EnumRepeatFreqType.MSequence:
@@ -361,15 +361,15 @@ namespace SimUI
                                         fMinValue = item.PRepeatInfo.PFreqList[0];
                                         fMaxValue = item.PRepeatInfo.PFreqList[0];
 
-                                        foreach (float iAFreq in item.PRepeatInfo.PFreqList)
+                                        foreach (float fFreq in item.PRepeatInfo.PFreqList)
                                         {
-                                            if (fMinValue > iAFreq)
+                                            if (fMinValue > fFreq)
                                             {
-                                                fMinValue = iAFreq;
+                                                fMinValue = fFreq;
                                             }
-                                            else if (fMaxValue < iAFreq)
+                                            else if (fMaxValue < fFreq)
                                             {
-                                                fMaxValue = iAFreq;
+                                                fMaxValue = fFreq;
                                             }
                                         }
 
@@ -402,7 +402,7 @@ namespace SimUI
                         radarWaveShow.PulseType = ParamPulseInfo.PulseTypeDes[Convert.ToInt32(item.PPulseInfo.EPulseType)];
                         radarWaveShow.PulseWidth = Convert.ToString(item.PPulseInfo.PulseWidth);
                         radarWaveShow.RadiationIndex = Convert.ToString(i + 1);
-                        radarWaveShow.RepeatFreqType = ParamRepeatFreqInfo.RepeatFreqTypeDes[Convert.ToInt32(eRepeatRepeatFreqType)];
+                        radarWaveShow.RepeatFreqType = ParamRepeatFreqInfo.RepeatFreqTypeDes[Convert.ToInt32(eRepeatFreqType)];
                         radarWaveShowList.RadiationCollection.Add(radarWaveShow);
                     }
 

@@ -86,7 +86,7 @@ namespace SimUI
             Action action = () =>
             {
                 //开始运行前删除之前遗留的结果文件
-                DeletTmpInDeug();
+                DeleteTmpFiles();
                 if (!Valideted())
                 {
                     LoggingService.LogToShow("请确认当前设置参数的正确性。", InformationType.Warning);
@@ -131,7 +131,7 @@ namespace SimUI
                 }
 
                 //开始运行前删除之前遗留的结果文件
-                DeletTmpInDeug();
+                DeleteTmpFiles();
 
                 _pParamUiBinding = new ParamUIData();
                 _pParamUiBinding.modeID = EnumModeType.simMode;
@@ -160,7 +160,7 @@ namespace SimUI
         /// <summary>
         /// 清除临时文件
         /// </summary>
-        private void DeletTmpInDeug()
+        private void DeleteTmpFiles()
         {
             string dirPath = AppDomain.CurrentDomain.BaseDirectory;
 

@@ -40,11 +40,11 @@ namespace SimUI
 
         public ParamTimingDataItem ParamSelectedProperty
         {
-            get { return (ParamTimingDataItem)GetValue(SelectedProperiesProperty); }
-            set { SetValue(SelectedProperiesProperty, value); }
+            get { return (ParamTimingDataItem)GetValue(ParamSelectedPropertyProperty); }
+            set { SetValue(ParamSelectedPropertyProperty, value); }
         }
 
-        public static readonly DependencyProperty SelectedProperiesProperty = DependencyProperty.Register(
+        public static readonly DependencyProperty ParamSelectedPropertyProperty = DependencyProperty.Register(
             "ParamSelectedProperty",
             typeof(ParamTimingDataItem),
             typeof(UCTimingGroup),

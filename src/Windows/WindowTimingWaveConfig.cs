@@ -56,7 +56,7 @@ namespace SimUI
 
         private void gridMain_Loaded(object sender, RoutedEventArgs e)
         {
-            InitialPrjTest();
+            InitialTimingGroups();
             //数据库中有数据
             if (ParamUpdateFilesProperties.Count != 0)
             {
@@ -240,7 +240,7 @@ namespace SimUI
 
         public void InitialUIData()
         {
-            InitialPrjTest();
+            InitialTimingGroups();
             if (ParamUpdateFilesProperties.Count == 0)
             {
                 SetUcVisible("");
@@ -458,9 +458,9 @@ namespace SimUI
         /// <summary>
         /// 在树中查找并选中指定节点。
         /// </summary>
-        private bool SelectItems(ItemsControl itemsControl, ParamBaseWaveData HeaderCl, ParamBaseWaveData ChildrenCl)
+        private bool SelectItems(ItemsControl itemsControl, ParamBaseWaveData headerItem, ParamBaseWaveData targetItem)
         {
-            var tvItem = itemsControl.ItemContainerGenerator.ContainerFromItem(HeaderCl) as TreeViewItem;
+            var tvItem = itemsControl.ItemContainerGenerator.ContainerFromItem(headerItem) as TreeViewItem;
             if (tvItem != null)
             {
                 var hasChild = false;
@@ -473,7 +473,7 @@ namespace SimUI
                 {
                     for (var i = ((tvItem.Header as ParamBaseWaveData).ChildDatas.Count - 1); 0 <= i; i--)
                     {
-                        if (SelectItems(tvItem, (tvItem.Header as ParamBaseWaveData).ChildDatas[i], ChildrenCl))
+                        if (SelectItems(tvItem, (tvItem.Header as ParamBaseWaveData).ChildDatas[i], targetItem))
                         {
                             hasChild = true;
                             break;
@@ -483,7 +483,7 @@ namespace SimUI
 
                 if (!hasChild)
                 {
-                    if ((tvItem.Header as ParamBaseWaveData) == ChildrenCl)
+                    if ((tvItem.Header as ParamBaseWaveData) == targetItem)
                     {
                         tvItem.IsSelected = true;
                         tvItem.BringIntoView();
@@ -593,7 +593,7 @@ namespace SimUI
         /// <summary>
         ///     初始化波形库
         /// </summary>
-        private void InitialPrjTest()
+        private void InitialTimingGroups()
         {
             var paramGroups = DBTimingLibOperation.Dbo.GetAllTimingGroupsInfo();
             ParamUpdateFilesProperties = new ObservableCollection<ParamBaseWaveData>(paramGroups);
