@@ -494,7 +494,7 @@ namespace SimUI
                     otherWaveShowList3.RadiationCollection.Clear();
                     ParamPulseFlowWave paramPulseFlowWave = (ParamPulseFlowWave)pCurWaveData;
                     ParamOtherWaveShow otherWaveShow3 = new ParamOtherWaveShow();
-                    otherWaveShow3.WaveType = ParamTimingDataItem.NameWaveConfigType[3];
+                    otherWaveShow3.WaveType = ParamTimingDataItem.NameWaveConfigType[Convert.ToInt32(EnumWaveConfigType.脉冲流数据库)];
                     otherWaveShow3.Index = "1";
                     otherWaveShow3.DesName = paramPulseFlowWave.DesName;
                     otherWaveShow3.Freq = "--";
